@@ -1,0 +1,2 @@
+-- Entry point run by LuaClient once the main state is up.
+require "VoiceTool"

@@ -1,0 +1,13 @@
+using LuaInterface;
+
+/// <summary>
+/// Registers the game's wrapped classes in a Lua state.
+/// </summary>
+public static class LuaBinder
+{
+	public static void Bind(LuaState L)
+	{
+		Asset_Script_Core_Singleton_LuaHelperWrap.Register(L);
+		BezierToolWrap.Register(L);
+	}
+}

@@ -1,22 +1,52 @@
 // The engine's part for a run on this machine: makes the scene's objects, runs frames at about 60
 // a second and reads stdin, until stdin closes.
+//   Player GameMain                                       the voice test screen
+//   Player UpdateMgr [--editor] [--data DIR] [--lua FILE] the startup update
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Threading;
+using Asset.Script.Update;
+using LuaInterface;
 using UnityEngine;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
-        if (args.Length == 0 || args[0] != "GameMain")
-        {
-            Console.Error.WriteLine("usage: Player GameMain");
-            return 2;
-        }
         Console.InputEncoding = System.Text.Encoding.UTF8;
         Console.OutputEncoding = System.Text.Encoding.UTF8;
-        new GameObject().AddComponent<GameMain>();
+        string luaFile = null;
+        UILabel label = null;
+        if (args.Length > 0 && args[0] == "GameMain")
+        {
+            new GameObject().AddComponent<GameMain>();
+        }
+        else if (args.Length > 0 && args[0] == "UpdateMgr")
+        {
+            for (int i = 1; i < args.Length; i++)
+            {
+                if (args[i] == "--editor")
+                {
+                    Application.isEditor = true;
+                }
+                else if (args[i] == "--data" && i + 1 < args.Length)
+                {
+                    Application.persistentDataPath = Path.GetFullPath(args[++i]);
+                }
+                else if (args[i] == "--lua" && i + 1 < args.Length)
+                {
+                    luaFile = Path.GetFullPath(args[++i]);
+                }
+            }
+            label = new GameObject().AddComponent<UILabel>();
+            UpdateMgr mgr = UpdateMgr.Instance;
+        }
+        else
+        {
+            Console.Error.WriteLine("usage: Player GameMain | Player UpdateMgr [--editor] [--data DIR] [--lua FILE]");
+            return 2;
+        }
 
         ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
         bool closed = false;
@@ -41,11 +71,23 @@ public static class Program
                 Frame.Click(line);
             }
             Frame.Run(1f / 60f);
-            string labels = string.Join(Environment.NewLine, Frame.Labels);
-            if (labels != shown)
+            string text = label != null ? label.text : string.Join(Environment.NewLine, Frame.Labels);
+            if (text != shown)
             {
-                shown = labels;
-                Console.WriteLine(labels);
+                shown = text;
+                Console.WriteLine(text);
+            }
+            if (luaFile != null && LuaClient.GetMainState() != null)
+            {
+                try
+                {
+                    LuaClient.GetMainState().DoFile(luaFile);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e.Message);
+                }
+                luaFile = null;
             }
             Thread.Sleep(16);
         }

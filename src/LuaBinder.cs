@@ -9,5 +9,9 @@ public static class LuaBinder
 	{
 		Asset_Script_Core_Singleton_LuaHelperWrap.Register(L);
 		BezierToolWrap.Register(L);
+		AnimationMgrWrap.Register(L);
+		CountDownMgrWrap.Register(L);
+		DayNightMgrWrap.Register(L);
+		SimpleCamCtrlWrap.Register(L);
 	}
 }

@@ -305,24 +305,34 @@ return {marker = marker, wrap = wrap, newclass = newclass, regvar = regvar, cach
 			m_State.m_Lua.RawGetInteger(LuaRegistry.Index, m_Ref);
 		}
 
-		public void Push(bool b)
+		// bool, int, float and string as Lua values; any other object as userdata.
+		public void Push(object value)
 		{
-			m_State.m_Lua.PushBoolean(b);
-		}
-
-		public void Push(int n)
-		{
-			m_State.m_Lua.PushInteger(n);
-		}
-
-		public void Push(float n)
-		{
-			m_State.m_Lua.PushNumber(n);
-		}
-
-		public void Push(string str)
-		{
-			m_State.m_Lua.PushString(str);
+			Lua lua = m_State.m_Lua;
+			if (value is bool b)
+			{
+				lua.PushBoolean(b);
+			}
+			else if (value is int n)
+			{
+				lua.PushInteger(n);
+			}
+			else if (value is float f)
+			{
+				lua.PushNumber(f);
+			}
+			else if (value is string str)
+			{
+				lua.PushString(str);
+			}
+			else if (value == null)
+			{
+				lua.PushNil();
+			}
+			else
+			{
+				m_State.PushObject(lua, value);
+			}
 		}
 
 		// A Lua error in the function is logged, not thrown.

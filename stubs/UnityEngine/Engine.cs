@@ -236,12 +236,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Named clips; Play starts one, and it plays for its length.</summary>
+    /// <summary>Named clips; Play starts one.</summary>
     public class Animation : Behaviour
     {
         private readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         private string m_Playing;
-        private float m_StartTime;
 
         public AnimationState this[string name]
         {
@@ -264,13 +263,12 @@ namespace UnityEngine
                 return false;
             }
             m_Playing = animation;
-            m_StartTime = Time.time;
             return true;
         }
 
         public bool IsPlaying(string name)
         {
-            return m_Playing == name && Time.time - m_StartTime < m_States[name].length;
+            return m_Playing == name;
         }
     }
 }

@@ -13,5 +13,7 @@ public static class LuaBinder
 		CountDownMgrWrap.Register(L);
 		DayNightMgrWrap.Register(L);
 		SimpleCamCtrlWrap.Register(L);
+		GVoiceMgrWrap.Register(L);
+		YouMeMgrWrap.Register(L);
 	}
 }

@@ -32,5 +32,6 @@ public class GameMainTests
         Frame.Run(0.02f);
         Assert.Equal("扬声器状态：True", Frame.Labels[3]);
         Object.Destroy(go);
+        gcloud_voice.GCloudVoice.GetEngine().QuitRoom("124545", 0);
     }
 }

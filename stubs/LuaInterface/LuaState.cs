@@ -325,10 +325,6 @@ return {marker = marker, wrap = wrap, newclass = newclass, regvar = regvar, cach
 			{
 				lua.PushString(str);
 			}
-			else if (value == null)
-			{
-				lua.PushNil();
-			}
 			else
 			{
 				m_State.PushObject(lua, value);

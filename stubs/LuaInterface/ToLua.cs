@@ -170,8 +170,8 @@ namespace LuaInterface
 
 	public static class TypeChecker
 	{
-		// Whether the values from stackPos on fit the types: numbers, strings, booleans, functions
-		// (or nil) and objects (or nil).
+		// Whether the values from begin on fit the types: float as a number, LuaFunction as a
+		// function or nil, a class as its object or nil.
 		public static bool CheckTypes(IntPtr L, int begin, params Type[] types)
 		{
 			Lua lua = Lua.FromIntPtr(L);
@@ -181,17 +181,9 @@ namespace LuaInterface
 				Type t = types[i];
 				LuaType lt = lua.Type(pos);
 				bool ok;
-				if (t == typeof(float) || t == typeof(double) || t == typeof(int))
+				if (t == typeof(float))
 				{
 					ok = lt == LuaType.Number;
-				}
-				else if (t == typeof(string))
-				{
-					ok = lt == LuaType.String || lt == LuaType.Nil;
-				}
-				else if (t == typeof(bool))
-				{
-					ok = lt == LuaType.Boolean;
 				}
 				else if (t == typeof(LuaFunction))
 				{

@@ -228,7 +228,6 @@ namespace UnityEngine
     public class AnimationState
     {
         public AnimationClip clip;
-        public string name;
 
         public float length
         {
@@ -253,7 +252,7 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            m_States[newName] = new AnimationState { clip = clip, name = newName };
+            m_States[newName] = new AnimationState { clip = clip };
         }
 
         public bool Play(string animation)

@@ -6,6 +6,15 @@ using Xunit;
 
 public class GameMainTests
 {
+    // Clicks the button, then returns the labels drawn a frame after the click's frame.
+    private static System.Collections.Generic.IList<string> Click(string caption)
+    {
+        Frame.Click(caption);
+        Frame.Run(0.02f);
+        Frame.Run(0.02f);
+        return Frame.Labels;
+    }
+
     [Fact]
     public void JoinsAtStartAndTogglesMicAndSpeaker()
     {
@@ -14,23 +23,10 @@ public class GameMainTests
         Frame.Run(0.02f);
         Assert.Equal(new[] { "房间状态：joined", "引擎状态：inited", "麦克风状态：True", "扬声器状态：True" }, Frame.Labels);
 
-        Frame.Click("麦克风开关");
-        Frame.Run(0.02f);
-        Frame.Run(0.02f);
-        Assert.Equal("麦克风状态：False", Frame.Labels[2]);
-        Frame.Click("麦克风开关");
-        Frame.Run(0.02f);
-        Frame.Run(0.02f);
-        Assert.Equal("麦克风状态：True", Frame.Labels[2]);
-
-        Frame.Click("扬声器开关");
-        Frame.Run(0.02f);
-        Frame.Run(0.02f);
-        Assert.Equal("扬声器状态：False", Frame.Labels[3]);
-        Frame.Click("扬声器开关");
-        Frame.Run(0.02f);
-        Frame.Run(0.02f);
-        Assert.Equal("扬声器状态：True", Frame.Labels[3]);
+        Assert.Equal("麦克风状态：False", Click("麦克风开关")[2]);
+        Assert.Equal("麦克风状态：True", Click("麦克风开关")[2]);
+        Assert.Equal("扬声器状态：False", Click("扬声器开关")[3]);
+        Assert.Equal("扬声器状态：True", Click("扬声器开关")[3]);
         Object.Destroy(go);
         gcloud_voice.GCloudVoice.GetEngine().QuitRoom("124545", 0);
     }

@@ -87,10 +87,11 @@ public class VoiceMgrTests
         Assert.Equal("quit", Log());
 
         // An audience member joins, but the SDK keeps the mic muted.
+        YouMeVoiceAPI.MicrophoneLevel = 0;
         LuaHost.Run("log = {} ym:JoinLiveRoom('r2', '8', false, function(ok, id) log[#log + 1] = tostring(ok) .. ':' .. id end)");
         LuaHost.Frames(1);
         LuaHost.Run("ym:OpenMic()");
-        YouMeVoiceAPI.MicrophoneLevel = 50;
+        YouMeVoiceAPI.MicrophoneLevel = 100;
         LuaHost.Frames(2);
         Assert.Equal("true:8", Log());
         Assert.Equal(1L, LuaHost.Run("r.v = ym:GetMemberVoice('8')")["v"]);

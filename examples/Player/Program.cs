@@ -63,12 +63,16 @@ public static class Program
         reader.Start();
 
         string shown = null;
-        while (!closed || !lines.IsEmpty)
+        // A click shows in the frame after its own, so one more frame follows the last click.
+        bool clicked = false;
+        while (!closed || !lines.IsEmpty || clicked)
         {
+            clicked = false;
             string line;
             while (lines.TryDequeue(out line))
             {
                 Frame.Click(line);
+                clicked = true;
             }
             Frame.Run(1f / 60f);
             string text = label != null ? label.text : string.Join(Environment.NewLine, Frame.Labels);

@@ -30,7 +30,7 @@ namespace UnityEngine
     {
         public static bool isEditor { get; set; }
 
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; } = RuntimePlatform.LinuxPlayer;
 
         public static string dataPath { get; set; } = AppContext.BaseDirectory;
 

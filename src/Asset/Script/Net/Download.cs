@@ -14,7 +14,7 @@ namespace Asset.Script.Net
     /// </summary>
     public class Download : MonoBehaviour
     {
-        private static readonly HttpClient s_Http = new HttpClient();
+        private static readonly HttpClient _http = new HttpClient();
 
         // Each gets (url, destination file).
         public Action<string, string> m_OnSuccess;
@@ -38,7 +38,7 @@ namespace Asset.Script.Net
             {
                 url = file.Key;
                 dest = file.Value;
-                Task<byte[]> task = s_Http.GetByteArrayAsync(url);
+                Task<byte[]> task = _http.GetByteArrayAsync(url);
                 do
                 {
                     yield return null;

@@ -23,7 +23,7 @@ namespace Asset.Script.Update
             NeedResetup
         }
 
-        private static readonly HttpClient s_Http = new HttpClient();
+        private static readonly HttpClient _http = new HttpClient();
 
         public string LocalVersion()
         {
@@ -38,7 +38,7 @@ namespace Asset.Script.Update
 
         private IEnumerator CheckAsync(Action<CheckState> callback)
         {
-            Task<string> task = s_Http.GetStringAsync(Singleton<UpdateConfig>.Instance.VersionUrl);
+            Task<string> task = _http.GetStringAsync(Singleton<UpdateConfig>.Instance.VersionUrl);
             do
             {
                 yield return null;
@@ -78,7 +78,7 @@ namespace Asset.Script.Update
         /// </summary>
         public IEnumerator GetMD5List(string url, Action<Dictionary<string, string>> callback)
         {
-            Task<string> task = s_Http.GetStringAsync(url);
+            Task<string> task = _http.GetStringAsync(url);
             do
             {
                 yield return null;

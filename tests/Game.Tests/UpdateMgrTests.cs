@@ -228,6 +228,7 @@ public class UpdateMgrTests : IDisposable
 
         Assert.Equal("更新配置出现异常，请检查您的网络", m_Label.text);
         Assert.False(MainStateUp);
+        Assert.Equal("1.0.0", Singleton<CheckVersion>.Instance.LocalVersion());
     }
 
     [Fact]

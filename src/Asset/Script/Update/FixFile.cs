@@ -41,6 +41,13 @@ namespace Asset.Script.Update
             {
                 return State.NoNeedFix;
             }
+            // The version file goes last: the local version changes only once every other file is in place.
+            int version = files.FindIndex(f => f.Key == root + "version.txt");
+            if (version >= 0)
+            {
+                files.Add(files[version]);
+                files.RemoveAt(version);
+            }
             GameObject go = new GameObject();
             go.name = typeof(Download).Name;
             Download = go.AddComponent<Download>();

@@ -15,15 +15,17 @@ public class SimpleCamCtrl : MonoBehaviour {
     public float starY;
 
     private float releasedTime;
+    // The current angles, kept here: the engine reads them back from the transform in [0, 360).
+    private Vector3 angles;
 
     void Start()
     {
-        transform.localEulerAngles = new Vector3(starX, starY, 0f);
+        angles = new Vector3(starX, starY, 0f);
+        transform.localEulerAngles = angles;
     }
 
     void Update()
     {
-        Vector3 angles = transform.localEulerAngles;
         if (Input.GetMouseButton(0))
         {
             releasedTime = 0f;

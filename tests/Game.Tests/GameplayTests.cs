@@ -105,7 +105,7 @@ public class GameplayTests
         LuaTable r = LuaHost.Run(@"
             target.DragSpeed = 10
             target.degrees = {x = 5, y = 15}
-            target.starX, target.starY = 10, 20
+            target.starX, target.starY = 10, 0
             target.BackDelay, target.BackSpeed = 0.5, 40
             r.speed = target.DragSpeed
             r.limit = target.degrees.y");
@@ -114,20 +114,20 @@ public class GameplayTests
 
         LuaHost.Frames(1, 0.25f);
         Input.SetMouseButton(0, true);
-        Input.SetAxis("Mouse X", 1f);
+        Input.SetAxis("Mouse X", -1f);
         LuaHost.Frames(1, 0.25f);
-        Assert.Equal(30f, go.transform.localEulerAngles.y);
+        Assert.Equal(350f, go.transform.localEulerAngles.y);
         LuaHost.Frames(3, 0.25f);
-        Assert.Equal(35f, go.transform.localEulerAngles.y);
+        Assert.Equal(345f, go.transform.localEulerAngles.y);
 
         Input.SetMouseButton(0, false);
         Input.SetAxis("Mouse X", 0f);
         LuaHost.Frames(1, 0.25f);
-        Assert.Equal(35f, go.transform.localEulerAngles.y);
+        Assert.Equal(345f, go.transform.localEulerAngles.y);
         LuaHost.Frames(1, 0.25f);
-        Assert.Equal(25f, go.transform.localEulerAngles.y);
+        Assert.Equal(355f, go.transform.localEulerAngles.y);
         LuaHost.Frames(4, 0.25f);
-        Assert.Equal(20f, go.transform.localEulerAngles.y);
+        Assert.Equal(0f, go.transform.localEulerAngles.y);
         Assert.Equal(10f, go.transform.localEulerAngles.x);
         Object.Destroy(go);
     }

@@ -248,6 +248,8 @@ public class GVoiceMgr : MonoBehaviour {
             int r = voiceInstance.QuitRoom(joinedRoomID,10000);
             Debug.Log("ret:" + r.ToString());
             isJoinedRoom = false;
+            // The left room's loudness no longer applies.
+            System.Array.Clear(membersVoice, 0, membersVoice.Length);
         }
     }
 

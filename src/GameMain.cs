@@ -27,10 +27,15 @@ public class GameMain : MonoBehaviour {
 		}
         sState = "inited";
 		// App info must be set before Init; the engine reports GCLOUD_VOICE_NEED_SETAPPINFO
-		// otherwise. The return codes here are overwritten and never checked.
+		// otherwise. A failed step shows its error code as the engine state and ends the setup.
 		int r = instance.SetAppInfo ("YOUR_APP_ID", "YOUR_APP_KEY", SystemInfo.deviceUniqueIdentifier);
-
-		r = instance.Init ();
+		if (r == (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC) {
+			r = instance.Init ();
+		}
+		if (r != (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC) {
+			sState = ((gcloud_voice.GCloudVoiceErr)r).ToString ();
+			return;
+		}
 
 		instance.SetMode (gcloud_voice.GCloudVoiceMode.RealTime);
 		// Join results arrive only through this event, and only while Update keeps calling Poll.
@@ -98,7 +103,7 @@ public class GameMain : MonoBehaviour {
         GUI.Label(new Rect(200, 150, 100, 50), "麦克风状态：" + MicOpen.ToString(), style);
         GUI.Label(new Rect(200, 200, 100, 50), "扬声器状态：" + SpeakerOpen.ToString(), style);
 
-        if(GUI.Button(new Rect(200,300,100,50), "麦克风开关"))
+        if(GUI.Button(new Rect(200,300,100,50), "麦克风开关") && instance != null)
         {
             if (MicOpen)
             {
@@ -118,7 +123,7 @@ public class GameMain : MonoBehaviour {
             }
         }
 
-        if (GUI.Button(new Rect(200, 400, 100, 50), "扬声器开关"))
+        if (GUI.Button(new Rect(200, 400, 100, 50), "扬声器开关") && instance != null)
         {
             if (SpeakerOpen)
             {

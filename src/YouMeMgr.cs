@@ -306,6 +306,7 @@ public class YouMeMgr : MonoBehaviour {
 		}
 		// Clearing the room stops a later init from rejoining it.
 		myRoomID = string.Empty;
+		membersVoiceDic.Clear();
 	}
 	
 	public void OpenMic()

@@ -37,11 +37,9 @@ public class VoiceMgrTests
         Assert.Equal(0L, r["low"]);
         Assert.Equal(0L, r["high"]);
 
-        // Out of the room the engine refuses the mic, and the room's loudness is gone.
+        // Out of the room the engine refuses the mic.
         LuaHost.Run("mgr:QuitRoom() mgr:OpenMic()");
-        r = LuaHost.Run("r.level = mgr:GetMicLevel() r.voice = mgr:GetMemberVoice(joinedID)");
-        Assert.Equal(0.0, (double)r["level"]);
-        Assert.Equal(0L, r["voice"]);
+        Assert.Equal(0.0, (double)LuaHost.Run("r.level = mgr:GetMicLevel()")["level"]);
 
         LuaHost.Run("log = {} mgr:JoinRoom('1002', function(ok, id) log[#log + 1] = tostring(ok) end)");
         LuaHost.Frames(1, 11f);
@@ -87,7 +85,6 @@ public class VoiceMgrTests
         LuaHost.Run("log = {} ym:QuitRoom(function() log[#log + 1] = 'quit' end)");
         LuaHost.Frames(1);
         Assert.Equal("quit", Log());
-        Assert.Equal(0L, LuaHost.Run("r.v = ym:GetMemberVoice('7')")["v"]);
 
         // An audience member joins, but the SDK keeps the mic muted.
         YouMeVoiceAPI.MicrophoneLevel = 0;

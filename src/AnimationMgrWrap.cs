@@ -45,7 +45,7 @@ public class AnimationMgrWrap
 			AnimationMgr animationMgr = (AnimationMgr)ToLua.CheckObject(L, 1, typeof(AnimationMgr));
 			string aniName = ToLua.CheckString(L, 2);
 			float aniTime = animationMgr.GetAniTime(aniName);
-			LuaDLL.lua_pushnumber(L, (double)aniTime);
+			LuaDLL.lua_pushnumber(L, aniTime);
 			return 1;
 		}
 		catch (Exception e)

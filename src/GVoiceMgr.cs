@@ -85,9 +85,9 @@ public class GVoiceMgr : MonoBehaviour {
             return;
         }
         sState = "inited";
-        int r = voiceInstance.SetAppInfo(appID, appKey, SystemInfo.deviceUniqueIdentifier);
+        voiceInstance.SetAppInfo(appID, appKey, SystemInfo.deviceUniqueIdentifier);
 
-        r = voiceInstance.Init();
+        voiceInstance.Init();
 
         voiceInstance.SetMode(gcloud_voice.GCloudVoiceMode.RealTime);
 
@@ -104,7 +104,7 @@ public class GVoiceMgr : MonoBehaviour {
     {
         if (voiceInstance != null)
         {
-            int res = voiceInstance.Poll();
+            voiceInstance.Poll();
 
             // Member IDs outside 0..49 are never written, so GetMemberVoice returns 0 for them.
             if(isJoinedRoom && myMemberID >= 0 && myMemberID < membersVoice.Length)
@@ -235,7 +235,7 @@ public class GVoiceMgr : MonoBehaviour {
             }
             // Joins as ANCHOR, the role allowed to open the microphone in a broadcast room;
             // GCLOUD_VOICE_OPENMIC_NOTANCHOR_ERR applies to other roles.
-            int r = voiceInstance.JoinNationalRoom(roomID, gcloud_voice.GCloudVoiceRole.ANCHOR, 10000);
+            voiceInstance.JoinNationalRoom(roomID, gcloud_voice.GCloudVoiceRole.ANCHOR, 10000);
         }
     }
 
@@ -314,11 +314,8 @@ public class GVoiceMgr : MonoBehaviour {
     {
         if (voiceInstance!=null)
         {
-            float level = voiceInstance.GetMicLevel();
-
             // Scales the raw level by 65535 into 0..1; a raw 65535 gives 1.0.
-            float rlt = level / 65535f;
-            return rlt;
+            return voiceInstance.GetMicLevel() / 65535f;
         }
         return 0f;
     }

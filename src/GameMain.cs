@@ -53,7 +53,7 @@ public class GameMain : MonoBehaviour {
         if (instance!=null)
         {
             // Poll must run every frame; without it no engine callbacks fire.
-            int res = instance.Poll();
+            instance.Poll();
         }
     }
 

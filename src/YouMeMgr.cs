@@ -188,12 +188,10 @@ public class YouMeMgr : MonoBehaviour {
 			{
 					if (myMicOpen)
 					{
-						float vv = (float) value;
-						myVolume = vv / 100;
+						myVolume = value / 100f;
  						// With micLevelMul 2.0, a raw level of 40 gives 0.8, stored as 1. myVolume
  						// above holds the unscaled level, 40 gives 0.4.
- 						vv = (value * micLevelMul / 100.0f);
-						int newValue = Mathf.RoundToInt(vv);
+						int newValue = Mathf.RoundToInt(value * micLevelMul / 100.0f);
 						// Own level is keyed by myIndex, not by the userID from the event.
 						membersVoiceDic[myIndex] = newValue;
 					}

@@ -9,7 +9,7 @@ public class YouMeMgrWrap
 		// The MonoBehaviour base type lets Lua look up inherited members through the base class's
 		// registration. Every RegFunction and RegVar call must sit between BeginClass and
 		// EndClass.
-		L.BeginClass(typeof(YouMeMgr), typeof(UnityEngine.MonoBehaviour), (string)null);
+		L.BeginClass(typeof(YouMeMgr), typeof(UnityEngine.MonoBehaviour), null);
 		L.RegFunction("SetReleaseMicWhenMute", new LuaInterface.LuaCSFunction(SetReleaseMicWhenMute));
 		L.RegFunction("OnYouMeInitEvent", new LuaInterface.LuaCSFunction(OnYouMeInitEvent));
 		L.RegFunction("OnYouMeCallEvent", new LuaInterface.LuaCSFunction(OnYouMeCallEvent));

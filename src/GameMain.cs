@@ -64,7 +64,7 @@ public class GameMain : MonoBehaviour {
             // The microphone and speaker are opened only after a successful join; the flags follow
             // the return codes, so a failed open shows False.
             int ret = instance.OpenMic();
-            if (ret==0)
+            if (ret == (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC)
             {
                 MicOpen = true;
             }
@@ -74,7 +74,7 @@ public class GameMain : MonoBehaviour {
             }
 
             ret=instance.OpenSpeaker();
-            if (ret == 0)
+            if (ret == (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC)
             {
                 SpeakerOpen = true;
             }
@@ -108,7 +108,7 @@ public class GameMain : MonoBehaviour {
             if (MicOpen)
             {
                 int ret = instance.CloseMic();
-                if (ret == 0)
+                if (ret == (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC)
                 {
                     MicOpen = false;
                 }
@@ -116,7 +116,7 @@ public class GameMain : MonoBehaviour {
             else
             {
                 int ret = instance.OpenMic();
-                if (ret == 0)
+                if (ret == (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC)
                 {
                     MicOpen = true;
                 }
@@ -128,7 +128,7 @@ public class GameMain : MonoBehaviour {
             if (SpeakerOpen)
             {
                 int ret = instance.CloseSpeaker();
-                if (ret == 0)
+                if (ret == (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC)
                 {
                     SpeakerOpen = false;
                 }
@@ -136,7 +136,7 @@ public class GameMain : MonoBehaviour {
             else
             {
                 int ret = instance.OpenSpeaker();
-                if (ret == 0)
+                if (ret == (int)gcloud_voice.GCloudVoiceErr.GCLOUD_VOICE_SUCC)
                 {
                     SpeakerOpen = true;
                 }

@@ -108,9 +108,9 @@ namespace Asset.Script.Update
                                 StartCoroutine(Singleton<CheckVersion>.Instance.GetMD5List(Singleton<UpdateConfig>.Instance.MD5Url, (md5list) =>
                                 {
                                     //修复
-                                    var state1 = Singleton<FixFile>.Instance.Fix(Singleton<UpdateConfig>.Instance.ResServerRoot, md5list);
+                                    var fixState = Singleton<FixFile>.Instance.Fix(Singleton<UpdateConfig>.Instance.ResServerRoot, md5list);
 
-                                    if (state1 == FixFile.State.NeedFix)
+                                    if (fixState == FixFile.State.NeedFix)
                                     {
                                         // These handlers are attached after Fix returned NeedFix.
                                         // Only m_OnAllSuccess leads on to EndUpdate.
@@ -135,11 +135,11 @@ namespace Asset.Script.Update
                                             TryShowMsg("正在加载配置" + (int)pro + "%");
                                         };
                                     }
-                                    else if (state1 == FixFile.State.NoNeedFix)
+                                    else if (fixState == FixFile.State.NoNeedFix)
                                     {
                                         EndUpdate();
                                     }
-                                    else if (state1 == FixFile.State.Fixing)
+                                    else if (fixState == FixFile.State.Fixing)
                                     {
                                         // Nothing in this branch calls EndUpdate.
                                         Debug.Log("正在修复中");
